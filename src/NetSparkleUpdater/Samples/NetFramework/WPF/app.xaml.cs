@@ -18,6 +18,8 @@ using log4net;
 using NetSparkleUpdater.Events;
 using NetSparkleUpdater.Interfaces;
 
+[assembly: XmlConfigurator]
+
 namespace NetSparkleUpdater.Samples.NetFramework.WPF
 {
     public partial class MainWindow : Window
