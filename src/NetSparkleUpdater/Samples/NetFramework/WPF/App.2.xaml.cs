@@ -24,9 +24,8 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
         {
             try
             {
-                // Needs at least one launch argument; with none, this throws, and the catch below
-                // logs it and skips the remaining steps.
-                KcomParam = e.Args[0];
+                // The viewer's launch argument; with none, the viewer is started without one.
+                KcomParam = e.Args.Length > 0 ? e.Args[0] : null;
                
                
                 string appPath = AppDomain.CurrentDomain.BaseDirectory;             

@@ -102,6 +102,8 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
         private void _sparkle_DownloadError(AppCastItem item, string path, Exception exception)
         {
             App.logger.Error("Download Error", exception);
+            Process.Start(KcomPath, App.KcomParam);
+            Application.Current.Shutdown();
         }
 
         /// <summary>
@@ -125,9 +127,9 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                             // list the newest first.
                             AppCastItem castitem = _updateInfo.Updates.First();
                             viewModel.UpdateVersion = castitem.Version;
-                            // Blocks the UI thread for one second so the shown version is visible
-                            // before the download begins.
-                            System.Threading.Thread.Sleep(1000);
+                            // Waits one second, without blocking the UI thread, so the shown version
+                            // is visible before the download begins.
+                            await System.Threading.Tasks.Task.Delay(1000);
                             await _sparkle.InitAndBeginDownload(castitem);
                             App.logger.Info("Update available Version : " + castitem.Version + " Link : " + castitem.DownloadLink);
                             break;
@@ -151,9 +153,9 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                 else
                 {
                     App.logger.Error("Update Is Null");
-                    // With no update information the viewer is started, but this process is not
-                    // shut down here.
+                    // With no update information the viewer is started and this process ends.
                     Process.Start(KcomPath, App.KcomParam);
+                    Application.Current.Shutdown();
                 }
 
             }
