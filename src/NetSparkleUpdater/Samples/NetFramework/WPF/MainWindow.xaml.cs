@@ -87,9 +87,9 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                 App.logger.Info("main Initialize");
                 this.Loaded += MainWindow_Loaded;
             }
-            catch (Exception exe)
+            catch (Exception ex)
             {
-                App.logger.Error("main Initialize", exe);
+                App.logger.Error("main Initialize", ex);
 
             }
 
@@ -159,9 +159,9 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                 }
 
             }
-            catch (Exception exe)
+            catch (Exception ex)
             {
-                App.logger.Error("main Load", exe);
+                App.logger.Error("main Load", ex);
             }
         }
 
@@ -205,26 +205,26 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                     // to the package, e.g. "...\Extract\bin\a.dll" becomes "bin\a.dll" under
                     // InstallPath.
                     var destFile = Path.Combine(InstallPath, filename.Replace(ExtractPath, "").Substring(1));
-                    var diroctry = Path.GetDirectoryName(destFile);
+                    var directory = Path.GetDirectoryName(destFile);
 
-                    if (Directory.Exists(diroctry) == false)
+                    if (Directory.Exists(directory) == false)
                     {
-                        Directory.CreateDirectory(diroctry);
+                        Directory.CreateDirectory(directory);
                     }
                     // Overwrite is requested only when the target already exists; writing into
                     // Program Files needs elevated rights, otherwise the copy throws and the catch
                     // below logs it.
-                    System.IO.File.Copy(filename, destFile, FileExits(destFile));
+                    System.IO.File.Copy(filename, destFile, FileExists(destFile));
                     App.logger.Info("Copy - " + destFile);
                 }
                 Process.Start(KcomPath, Param);
             }
-            catch (Exception exe)
+            catch (Exception ex)
             {
-                App.logger.Error("ExtractFile Error", exe);
-                if (exe.InnerException != null)
+                App.logger.Error("ExtractFile Error", ex);
+                if (ex.InnerException != null)
                 {
-                    App.logger.Error("ExtractFile Error InnerException", exe.InnerException);
+                    App.logger.Error("ExtractFile Error InnerException", ex.InnerException);
                 }
             }
             finally
@@ -238,7 +238,7 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
         /// <summary>
         /// Any exception while checking is treated as the file not existing.
         /// </summary>
-        private static bool FileExits(string fileName)
+        private static bool FileExists(string fileName)
         {
             try
             {
@@ -264,12 +264,12 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                 server.Start();
                 // The helper signals readiness through this server; only then are the install
                 // parameters sent to it.
-                server.ProcessStart += (object snd, EventArgs ect) =>
+                server.ProcessStart += (object sender, EventArgs e) =>
                 {
-                    IIpc.WcfClient cm = new IIpc.WcfClient(endpoint + "E");
+                    IIpc.WcfClient client = new IIpc.WcfClient(endpoint + "E");
                     try
                     {
-                        cm.ParamReceived(InstallPath, tempStoragePath, downloadFile, KcomPath, App.KcomParam);
+                        client.ParamReceived(InstallPath, tempStoragePath, downloadFile, KcomPath, App.KcomParam);
                     }
                     catch (Exception er)
                     {
@@ -277,12 +277,12 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                     }
                 };
 
-                var sa = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "IxlanoExtractUpdate", "IxlanoUpdateExtract.exe");
+                var helperPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "IxlanoExtractUpdate", "IxlanoUpdateExtract.exe");
                 Process myProcess = new Process();
                 ProcessStartInfo startInfo = new ProcessStartInfo()
                 {
                     UseShellExecute = false,
-                    FileName = sa,
+                    FileName = helperPath,
                     WindowStyle = ProcessWindowStyle.Hidden,
                     CreateNoWindow = true,
                     ErrorDialog = false,
@@ -297,9 +297,9 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                 myProcess.Start();
 
             }
-            catch (Exception exe)
+            catch (Exception ex)
             {
-                App.logger.Error("DownloadFileIsReady ", exe);
+                App.logger.Error("DownloadFileIsReady ", ex);
             }
         }
     }
