@@ -29,7 +29,7 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                
                
                 string appPath = AppDomain.CurrentDomain.BaseDirectory;             
-                string iniPath = Path.Combine(appPath, "Ixlano.AppUpdate.ini") ?? "";
+                string iniPath = Path.Combine(appPath, "Ixlano.AppUpdate.ini");
 
                 // A fixed en-US culture keeps INI value parsing independent of the machine's
                 // locale.

@@ -288,9 +288,8 @@ namespace NetSparkleUpdater.Samples.NetFramework.WPF
                     ErrorDialog = false,
                     Verb = "runas",
                     RedirectStandardInput = false,
-                    RedirectStandardError = false
-                    ,
-                    Arguments = (endpoint)
+                    RedirectStandardError = false,
+                    Arguments = endpoint
                 };
                 myProcess.StartInfo = startInfo;
                 myProcess.EnableRaisingEvents = false;
